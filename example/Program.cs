@@ -14,7 +14,7 @@ public static class Program
 		var room = OpenTreeRoom();
 		Run(0.1f);
 		Say("Open: time scale " + Time.timeScale + ", " + BaseSetting.nowScene + ", ornaments shown "
-			+ string.Join(" ", new[] { room.tree1Obj, room.tree2Obj, room.tree3Obj }.Select(tree => tree.Count(sprite => sprite.spriteName == null)))
+			+ string.Join(" ", new[] { room.tree1Obj, room.tree2Obj, room.tree3Obj }.Select(tree => tree.Count(sprite => sprite.spriteName != "collectionUI_Tree_Hatena")))
 			+ ", tree tops " + string.Join(" ", room.treeTop.Select(top => top.active)));
 		Run(2.2f);
 		Say("Message: " + room.messageBoxObj.GetComponentInChildren<UILabel>().text);
