@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// Does the engine's part: builds the scene's objects, runs the frames and sends NGUI's and the physics' messages.
+/// Does the engine's part: builds the scene, runs the frames and sends NGUI's and the physics' messages.
 /// </summary>
 public static class Program
 {
@@ -35,7 +35,7 @@ public static class Program
 		Say("Chick gone: " + (chick == null) + ", message " + game.messageBoxObj.GetComponentInChildren<UILabel>().text);
 	}
 
-	// TrueArea with its GameController, top UI and message box, and the area that catches a dropped chick.
+	// TrueArea with its GameController, top UI and message box, and the MissArea.
 	public static GameController BuildGameScene ()
 	{
 		var trueArea = new GameObject("TrueArea");
@@ -48,7 +48,7 @@ public static class Program
 		return game;
 	}
 
-	// The tree room prefab, with every inspector field set.
+	// The tree room prefab, its inspector fields set.
 	public static CollectionController OpenTreeRoom ()
 	{
 		var room = new GameObject("TreeRoom");
