@@ -78,6 +78,7 @@ public class CollectionController : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if(instance != this) return;
 		Resources.UnloadUnusedAssets ();
 		BaseSetting.nowScene = BaseSetting.SceneName.GAME_SCENE;
 		GameController.DataUpdate ();

@@ -115,7 +115,7 @@ public class JobTests : System.IDisposable
 	public void ASecondRoomRemovesItself ()
 	{
 		var first = Open();
-		Assert.True(Program.OpenTreeRoom() == null);
+		Assert.True(Program.OpenTreeRoom() == null && BaseSetting.nowScene == BaseSetting.SceneName.SHOP_SCENE);
 		Assert.Same(first, CollectionController.Instance);
 	}
 
