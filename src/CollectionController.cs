@@ -164,6 +164,7 @@ public class CollectionController : MonoBehaviour
 			// only once.
 			if(BaseSetting.IsClearMessage == false) {
 				BaseSetting.IsClearMessage = true;
+				GameController.isTreeRoomFirstEnterTutorial = true;
 				StopCoroutine("MessageAutoAnimation");
 				StartCoroutine("MessageAutoAnimation", new string[] { ornamentCompleteMessage, normalFace });
 				StartCoroutine("WaitOpenClearScene");
