@@ -180,7 +180,7 @@ public class CollectionController : MonoBehaviour
 		case 1:
 			selectTreeNumber = 0;
 			// Each tree is about 340 units apart, e.g. tree 1 sits at -342 and tree 2 at -680, so
-			// the plane slides left by that amount per step.
+			// the plane slides by that amount per step.
 			TweenPosition.Begin(treePlaneObj, 0.2f, new Vector3(0,0,0));
 			leftScrollButton.SetActiveRecursively(false);
 			break;
