@@ -4,12 +4,12 @@ using UnityEngine;
 using Xunit;
 
 // One class, so the tests run one at a time over the scripts' static state.
-public class JobTests : System.IDisposable
+public class GameTests : System.IDisposable
 {
 	readonly StringWriter output = new StringWriter();
 	readonly GameController game;
 
-	public JobTests ()
+	public GameTests ()
 	{
 		System.Console.SetOut(output);
 		Time.timeScale = 1;
