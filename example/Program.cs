@@ -66,7 +66,7 @@ public static class Program
 		return collection;
 	}
 
-	// Runs frames in real time, as the scripts' messages wait on the clock.
+	// Runs frames in real time; the scripts' messages wait on the clock.
 	public static void Run (float seconds)
 	{
 		var end = DateTime.Now.AddSeconds(seconds);
