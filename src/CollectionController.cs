@@ -107,7 +107,7 @@ public class CollectionController : MonoBehaviour
 
 	private void LoadTreeItem ()
 	{
-		int newBoardCount = 0;
+		int completeTreeCount = 0;
 
 		// セーブしたデータからツリー1を呼び出し
 		for (int i = 0; i < BaseSetting.TREE1_ITEM_AMOUNT; i++) {
@@ -120,7 +120,7 @@ public class CollectionController : MonoBehaviour
 		// ツリー1がコンプリートしていた場合
 		if (BaseSetting.CheckCompleteTree1 ()) {
 			treeTop [0].SetActiveRecursively (true);
-			++newBoardCount;
+			++completeTreeCount;
 		}
 
 		// セーブしたデータからツリー2を呼び出し
@@ -134,7 +134,7 @@ public class CollectionController : MonoBehaviour
 		// ツリー2がコンプリートしていた場合
 		if (BaseSetting.CheckCompleteTree2 ()) {
 			treeTop [1].SetActiveRecursively (true);
-			++newBoardCount;
+			++completeTreeCount;
 		}
 
 		// セーブしたデータからツリー3を呼び出し
@@ -148,11 +148,11 @@ public class CollectionController : MonoBehaviour
 		// ツリー3がコンプリートしていた場合
 		if (BaseSetting.CheckCompleteTree3 ()) {
 			treeTop [2].SetActiveRecursively (true);
-			++newBoardCount;
+			++completeTreeCount;
 		}
 
 		// 全て完成した場合
-		if (newBoardCount == 3) {
+		if (completeTreeCount == 3) {
 			treeTop [0].GetComponent<BoxCollider> ().enabled = true;
 			treeTop [0].GetComponent<TweenScale> ().enabled = true;
 			treeTop [1].GetComponent<BoxCollider> ().enabled = true;
